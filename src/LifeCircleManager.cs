@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty class; it declares no members.
+/// </summary>
+public class LifeCircleManager
+{
+}
