@@ -193,8 +193,8 @@ public class DataModel : SingleInstance<DataModel>, Life {
 
     public void StartGame(string levelId, bool newLevel = true) {
         var dict = new System.Collections.Generic.Dictionary<string, string>();
-        // newLevel changes only the reported action, StartGame or Revival.
-        SingleInstance<FlurryManager>.Instance.Log("other_battleStart", newLevel ? Action.StartGame : Action.Revival, dict);
+        // newLevel changes only the reported action, NewLevel or RestartLevel.
+        SingleInstance<FlurryManager>.Instance.Log("other_battleStart", newLevel ? Action.NewLevel : Action.RestartLevel, dict);
         // Runs before Reset and counts toward AdManager's interval, so every adInterval-th start
         // attempts an ad.
         SingleInstance<AdManager>.Instance.ShowAd(false);
@@ -235,7 +235,7 @@ public class DataModel : SingleInstance<DataModel>, Life {
         // On a loss floorNames must be non-empty, otherwise indexing [0] throws before win and
         // gameover are set.
         dict.Add("deadLevel", status ? string.Empty : floorNames[0]);
-        SingleInstance<FlurryManager>.Instance.Log("other_battleEnd", status ? Action.Finish : Action.Failed, dict);
+        SingleInstance<FlurryManager>.Instance.Log("other_battleEnd", status ? Action.PassLevel : Action.Died, dict);
 
         // Stored so that the next Reset can decide whether to keep sumScore.
         win = status;

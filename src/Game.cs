@@ -64,7 +64,7 @@ public class Game : MonoBehaviour {
         dict.Add("gameStatus", SingleInstance<AdManager>.Instance.IsPlayingAd() ? "2" : "1");
         // Pausing is reported as Logout and resuming as Login. gameStatus is "2" when an ad is
         // playing and "1" otherwise.
-        SingleInstance<FlurryManager>.Instance.Log(pause ? "Logout" : "Login", pause ? Action.Logout : Action.Login, dict);
+        SingleInstance<FlurryManager>.Instance.Log(pause ? "Logout" : "Login", pause ? Action.LoginOut : Action.Login, dict);
     }
 
 }

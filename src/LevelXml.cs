@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using GameCore.Loader;
 using System;
+using UnityEngine;
 
 public class SpecialLevelConfig
 {
