@@ -32,6 +32,15 @@ public static class Boot
         for (int i = (int)Math.Round(seconds / Time.fixedDeltaTime); i > 0; i--) Engine.Frame();
     }
 
+    // Builds a level with the ball held still until the test clicks start.
+    public static DataModel Level(string levelId)
+    {
+        DataModel model = SingleInstance<DataModel>.Instance;
+        model.StartGame(levelId);
+        GameObject.Find("Battle/xiaojingling").GetComponent<Ball>().enabled = false;
+        return model;
+    }
+
     public static LobbyWindow Window
     {
         get { return GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>(); }
