@@ -100,11 +100,11 @@ public class LobbyWindow : BaseWindow
 
         if (win)
         {
-            // Once past the last level, currentLevel is held at Count - 1 so the next StartGame
-            // uses a level that exists.
-            if (model.currentLevel == SingleInstance<LevelXml>.Instance.levels.Count)
+            // Once past the last level, currentLevel is held at Count, the last level's id, so the
+            // next StartGame uses a level that exists.
+            if (model.currentLevel > SingleInstance<LevelXml>.Instance.levels.Count)
             {
-                model.currentLevel = SingleInstance<LevelXml>.Instance.levels.Count - 1;
+                model.currentLevel = SingleInstance<LevelXml>.Instance.levels.Count;
                 nextLevel.text = model.currentLevel.ToString();
             }
             else
