@@ -83,16 +83,23 @@ public static class Program
 
         // The unbroken floors are the last ones still standing, one for each mark of the ruler.
         DataModel model = SingleInstance<DataModel>.Instance;
-        var floors = new List<Transform>();
-        Transform columns = GameObject.Find("Tower/columns").transform;
-        for (int i = 0; i < columns.childCount; i++)
-            for (int j = 0; j < columns.GetChild(i).childCount; j++)
-                if (columns.GetChild(i).GetChild(j).GetComponent<FloorAnimator>() != null) floors.Add(columns.GetChild(i).GetChild(j));
+        List<Transform> floors = Floors();
         floors.RemoveRange(0, floors.Count - model.ruler.Count);
         var under = new List<string>();
         for (int i = 0; i < floors.Count && i < 3; i++) under.Add(UnderBall(floors[i]));
         Console.WriteLine("Tower: turned " + GameObject.Find("Tower").transform.localEulerAngles.y.ToString("F0", CultureInfo.InvariantCulture)
             + "°, " + model.ruler.Count + " floors left; under the ball: " + (under.Count == 0 ? "the bottom" : string.Join(", ", under)));
+    }
+
+    // The floors of the level now built, top first, broken ones that still fall among them.
+    public static List<Transform> Floors()
+    {
+        var floors = new List<Transform>();
+        Transform columns = GameObject.Find("Tower/columns").transform;
+        for (int i = 0; i < columns.childCount; i++)
+            for (int j = 0; j < columns.GetChild(i).childCount; j++)
+                if (columns.GetChild(i).GetChild(j).GetComponent<FloorAnimator>() != null) floors.Add(columns.GetChild(i).GetChild(j));
+        return floors;
     }
 
     static string Shown(GameObject go) { return go.activeInHierarchy ? "shown" : "hidden"; }

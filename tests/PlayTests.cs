@@ -81,7 +81,7 @@ public class PlayRuleTests
     public void ThePresetLevelIsBuiltFromItsFileWithTheRoofAtMinus42()
     {
         DataModel model = Boot.Level("1");
-        List<Transform> floors = Boot.Floors();
+        List<Transform> floors = Program.Floors();
         Assert.Equal(10, floors.Count);
         Assert.Equal(new[] { -42f, -45, -90, 180, 0, 0, 90, 90, 135, 135 }, floors.ConvertAll(f => f.localEulerAngles.y));
         Assert.Equal(-2.76f, floors[0].parent.localPosition.y);
@@ -99,7 +99,7 @@ public class PlayRuleTests
         {
             int theme = model.colorIndex;
             Boot.Level("2");
-            List<Transform> floors = Boot.Floors();
+            List<Transform> floors = Program.Floors();
             Assert.InRange(floors.Count, 12, 20);
             Assert.Equal(floors.Count, model.levelFloor);
             for (int i = 1; i < model.floorNames.Count; i++) Assert.NotEqual(model.floorNames[i - 1], model.floorNames[i]);
@@ -112,12 +112,18 @@ public class PlayRuleTests
     public void ALandingAfterThreePassesBreaksTheFloorRedWithTheBreakSound()
     {
         DataModel model = Boot.Level("1");
-        MeshRenderer piece = Boot.Floors()[3].GetChild(0).GetComponent<MeshRenderer>();
+        MeshRenderer piece = Program.Floors()[3].GetChild(0).GetComponent<MeshRenderer>();
         Boot.Window.OnClickStartGame();
         for (int i = 0; i < 200 && model.falledFloor < 4; i++) Engine.Frame();
         Assert.Equal(0, model.breakCount);
         Assert.Equal(Helper.ColorToOne(255, 36, 0), piece.materials[0].color);
         Assert.Contains(SingleInstance<SoundManager>.Instance.workingAudios, a => a.music == "break");
+        // The score popups of the floors passed before rise as they fade.
+        Transform window = Boot.Window.transform;
+        var popups = new List<ScoreTemplate>();
+        for (int i = 0; i < window.childCount; i++)
+            if (window.GetChild(i).gameObject.activeSelf && window.GetChild(i).GetComponent<ScoreTemplate>() != null) popups.Add(window.GetChild(i).GetComponent<ScoreTemplate>());
+        Assert.Contains(popups, p => p.busy && p.transform.localPosition.y > 330 && p.tweenAlpha.value < 1 && p.scoreLabel.text.StartsWith("+"));
         Boot.Frames(6);
         Assert.True(model.gameover && model.win);
     }
@@ -128,7 +134,7 @@ public class PlayRuleTests
         DataModel model = Boot.Level("1");
         // On floor 2, turned -45 degrees, the ball falls at the floor's 225 degrees.
         GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi");
-        item.transform.parent = Boot.Floors()[1];
+        item.transform.parent = Program.Floors()[1];
         item.transform.localPosition = new Vector3(0.9f * Mathf.Sin(225 * Mathf.PI / 180), 0.2f, 0.9f * Mathf.Cos(225 * Mathf.PI / 180));
         Boot.Window.OnClickStartGame();
         for (int i = 0; i < 300 && !model.haveAccelerateBuff; i++) Engine.Frame();

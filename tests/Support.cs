@@ -46,17 +46,6 @@ public static class Boot
         get { return GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>(); }
     }
 
-    // The floors of the level now built, top first.
-    public static List<Transform> Floors()
-    {
-        var floors = new List<Transform>();
-        Transform columns = GameObject.Find("Tower/columns").transform;
-        for (int i = 0; i < columns.childCount; i++)
-            for (int j = 0; j < columns.GetChild(i).childCount; j++)
-                if (columns.GetChild(i).GetChild(j).GetComponent<FloorAnimator>() != null) floors.Add(columns.GetChild(i).GetChild(j));
-        return floors;
-    }
-
     public static string Log(System.Action action)
     {
         TextWriter console = Console.Out;
