@@ -7,7 +7,7 @@ namespace FlurrySDK
 {
     public class Flurry
     {
-        public enum LogLevel { VERBOSE = 2, DEBUG, INFO, WARN, ERROR, ASSERT }
+        public enum LogLevel { VERBOSE }
 
         public enum EventRecordStatus { FlurryEventFailed, FlurryEventRecorded }
 

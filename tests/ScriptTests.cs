@@ -115,7 +115,7 @@ public class ScriptTests
         sound.Play("victory");
         SoundAudio audio = Assert.Single(sound.workingAudios);
         Assert.Equal("Scene", audio.selfGo.transform.parent.name);
-        Assert.True(audio.selfGo.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("victory", audio.selfGo.GetComponent<AudioSource>().clip.name);
         sound.Tick(1.4f);
         sound.Tick(0.02f);
         Assert.Single(sound.workingAudios);

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         // Calls the method by name once that much game time has passed.
         public void Invoke(string methodName, float time) { Engine.Later(this, methodName, time); }
-
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true)]

@@ -82,21 +82,19 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
     {
         Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
 
         public MainModule main { get { return new MainModule { system = this }; } }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { }
 
         public struct MainModule
         {

@@ -80,7 +80,7 @@ namespace UnityEngine
         }
 
         // Calls the method of that name on every script of this object, private ones too.
-        public void SendMessage(string methodName, object value = null)
+        internal void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour b && !b.destroyed) Engine.Call(b, methodName, value);

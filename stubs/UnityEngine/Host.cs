@@ -79,17 +79,8 @@ namespace UnityEngine
     public class WWW
     {
         public string text { get; }
-        public string error { get; }
         public bool isDone { get { return true; } }
 
-        public WWW(string url)
-        {
-            if (File.Exists(url)) text = File.ReadAllText(url);
-            else
-            {
-                text = string.Empty;
-                error = "not found: " + url;
-            }
-        }
+        public WWW(string url) { text = File.Exists(url) ? File.ReadAllText(url) : string.Empty; }
     }
 }
