@@ -24,7 +24,7 @@ public static class Program
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
-            LobbyWindow window = GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>();
+            LobbyWindow window = Window();
             switch (words[0])
             {
                 case "start":
@@ -74,7 +74,7 @@ public static class Program
 
     static void Print()
     {
-        LobbyWindow w = GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>();
+        LobbyWindow w = Window();
         var shown = new List<string>();
         foreach (var label in new[] { ("level", w.currentLevel), ("next level", w.nextLevel), ("score", w.curentScore), ("best", w.bestValue), ("completed", w.completedValue), ("tips", w.gameOverTips) })
             if (label.Item2.gameObject.activeInHierarchy) shown.Add(label.Item1 + " " + label.Item2.text);
@@ -89,6 +89,12 @@ public static class Program
         for (int i = 0; i < floors.Count && i < 3; i++) under.Add(UnderBall(floors[i]));
         Console.WriteLine("Tower: turned " + GameObject.Find("Tower").transform.localEulerAngles.y.ToString("F0", CultureInfo.InvariantCulture)
             + "°, " + model.ruler.Count + " floors left; under the ball: " + (under.Count == 0 ? "the bottom" : string.Join(", ", under)));
+    }
+
+    // The HUD window that Game shows under the UI camera.
+    public static LobbyWindow Window()
+    {
+        return GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>();
     }
 
     // The floors of the level now built, top first, broken ones that still fall among them.
@@ -113,10 +119,11 @@ public static class Program
         for (int i = 0; i < floor.childCount; i++)
         {
             Collider c = floor.GetChild(i).GetComponent<Collider>();
-            Bounds b = c == null ? default : c.bounds;
+            if (c == null) continue;
+            Bounds b = c.bounds;
             b.center.y = 0;
             b.size.y = 0;
-            if (c == null || !ball.Intersects(b)) continue;
+            if (!ball.Intersects(b)) continue;
             if (c.tag == Define.TAG_ACCELERATE) pickup = true;
             else kind = c.tag;
         }

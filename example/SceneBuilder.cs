@@ -37,7 +37,7 @@ public static class SceneBuilder
         Resources.Add("Prefab/LobbyWindow", BuildWindow());
         for (int i = 0; i < layouts.Length; i += 2)
             Resources.Add("Prefab/" + layouts[i], BuildFloor(layouts[i], layouts[i + 1]));
-        GameObject pickup = Piece(new GameObject("jiasubaoshi"), Define.TAG_ACCELERATE, 0f, 0f);
+        GameObject pickup = Piece(new GameObject("jiasubaoshi"), Define.TAG_ACCELERATE, 0f, 0f, new Vector3(0.3f, 0.3f, 0.3f));
         Resources.Add("Prefab/jiasubaoshi", pickup);
 
         new GameObject("Game").AddComponent<Game>().tower = GameObject.Find("Tower");
@@ -87,10 +87,7 @@ public static class SceneBuilder
         GameObject quarters = Child(tower.bottom, "N_fan_shaped_360");
         string[] names = { "N_fan_shaped_90", "N_fan_shaped_90_1", "N_fan_shaped_90_2", "N_fan_shaped_90_3" };
         for (int i = 0; i < names.Length; i++)
-        {
-            GameObject q = Piece(Child(quarters, names[i]), Define.TAG_BOTTOM, 45 + 90 * i, 0.6f);
-            q.transform.localScale = new Vector3(1.2f, 0.2f, 1.2f);
-        }
+            Piece(Child(quarters, names[i]), Define.TAG_BOTTOM, 45 + 90 * i, 0.6f, new Vector3(1.2f, 0.2f, 1.2f));
     }
 
     static GameObject BuildWindow()
@@ -136,18 +133,18 @@ public static class SceneBuilder
         for (int slot = 0; slot < layout.Length; slot++)
         {
             if (layout[slot] == '_') continue;
-            GameObject piece = Piece(Child(floor, "piece" + slot), layout[slot] == 'S' ? Define.TAG_SAFE : Define.TAG_DANGER, slot * 45, 0.85f);
-            piece.transform.localScale = new Vector3(0.44f, 0.2f, 0.44f);
+            GameObject piece = Piece(Child(floor, "piece" + slot), layout[slot] == 'S' ? Define.TAG_SAFE : Define.TAG_DANGER, slot * 45, 0.85f, new Vector3(0.44f, 0.2f, 0.44f));
             piece.AddComponent<Animator>();
         }
         return floor;
     }
 
-    static GameObject Piece(GameObject piece, string tag, float angle, float radius)
+    // A tagged box with a collider, placed at an angle round the tower's axis.
+    static GameObject Piece(GameObject piece, string tag, float angle, float radius, Vector3 size)
     {
         piece.tag = tag;
         piece.transform.localPosition = new Vector3(radius * Mathf.Sin(angle * Mathf.PI / 180), 0, radius * Mathf.Cos(angle * Mathf.PI / 180));
-        piece.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
+        piece.transform.localScale = size;
         piece.AddComponent<MeshRenderer>();
         piece.AddComponent<MeshCollider>();
         return piece;

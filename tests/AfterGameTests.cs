@@ -78,12 +78,12 @@ public class NextLevelRuleTests
         DataModel model = Boot.Level("2");
         model.currentLevel = 2;
         model.GameOver(true);
-        Boot.Window.OnRestart();
+        Program.Window().OnRestart();
         Assert.Equal(3, model.currentLevel);
         Assert.Equal("3", model.levelConfig.id);
 
         model.GameOver(true);
-        Boot.Window.OnRestart();
+        Program.Window().OnRestart();
         Assert.Equal(3, model.currentLevel);
         Assert.Equal("3", model.levelConfig.id);
         model.win = false;

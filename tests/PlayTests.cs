@@ -113,13 +113,13 @@ public class PlayRuleTests
     {
         DataModel model = Boot.Level("1");
         MeshRenderer piece = Program.Floors()[3].GetChild(0).GetComponent<MeshRenderer>();
-        Boot.Window.OnClickStartGame();
+        Program.Window().OnClickStartGame();
         for (int i = 0; i < 200 && model.falledFloor < 4; i++) Engine.Frame();
         Assert.Equal(0, model.breakCount);
         Assert.Equal(Helper.ColorToOne(255, 36, 0), piece.materials[0].color);
         Assert.Contains(SingleInstance<SoundManager>.Instance.workingAudios, a => a.music == "break");
         // The score popups of the floors passed before rise as they fade.
-        Transform window = Boot.Window.transform;
+        Transform window = Program.Window().transform;
         var popups = new List<ScoreTemplate>();
         for (int i = 0; i < window.childCount; i++)
             if (window.GetChild(i).gameObject.activeSelf && window.GetChild(i).GetComponent<ScoreTemplate>() != null) popups.Add(window.GetChild(i).GetComponent<ScoreTemplate>());
@@ -136,7 +136,7 @@ public class PlayRuleTests
         GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi");
         item.transform.parent = Program.Floors()[1];
         item.transform.localPosition = new Vector3(0.9f * Mathf.Sin(225 * Mathf.PI / 180), 0.2f, 0.9f * Mathf.Cos(225 * Mathf.PI / 180));
-        Boot.Window.OnClickStartGame();
+        Program.Window().OnClickStartGame();
         for (int i = 0; i < 300 && !model.haveAccelerateBuff; i++) Engine.Frame();
         Assert.True(model.haveAccelerateBuff);
         Assert.True(item == null);

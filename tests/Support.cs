@@ -41,11 +41,6 @@ public static class Boot
         return model;
     }
 
-    public static LobbyWindow Window
-    {
-        get { return GameObject.Find("UICamera/LobbyWindow(Clone)").GetComponent<LobbyWindow>(); }
-    }
-
     public static string Log(System.Action action)
     {
         TextWriter console = Console.Out;
