@@ -221,7 +221,11 @@ public class LobbyWindow : BaseWindow
         }
         else
         {
-            model.currentLevel++;
+            // Past the last level play stays on it, so the save below holds a level that exists.
+            if (model.currentLevel < SingleInstance<LevelXml>.Instance.levels.Count)
+            {
+                model.currentLevel++;
+            }
             gameOverTips.text = "下一关";
             revival.SetActive(false);
             nextLevelBack.SetActive(true);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // After a game, through the start: restart, next level, revival, progress across launches, pause.
@@ -83,6 +84,7 @@ public class NextLevelRuleTests
         Assert.Equal("3", model.levelConfig.id);
 
         model.GameOver(true);
+        Assert.Equal(3, PlayerPrefs.GetInt("save_key_0", -1));
         Program.Window().OnRestart();
         Assert.Equal(3, model.currentLevel);
         Assert.Equal("3", model.levelConfig.id);
