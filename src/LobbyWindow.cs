@@ -100,17 +100,7 @@ public class LobbyWindow : BaseWindow
 
         if (win)
         {
-            // Once past the last level, currentLevel is held at Count, the last level's id, so the
-            // next StartGame uses a level that exists.
-            if (model.currentLevel > SingleInstance<LevelXml>.Instance.levels.Count)
-            {
-                model.currentLevel = SingleInstance<LevelXml>.Instance.levels.Count;
-                nextLevel.text = model.currentLevel.ToString();
-            }
-            else
-            {
-                nextLevel.text = (model.currentLevel + 1).ToString();
-            }
+            nextLevel.text = (model.currentLevel + 1).ToString();
         }
         else
         {
