@@ -25,8 +25,10 @@ public class WindowsManger : SingleInstance<WindowsManger>, Life
         //存在该窗口且未被销毁
         if (dicWindow.ContainsKey(name) && dicWindow[name] != null)
         {
-            // A cached window is only reactivated; OnShow is not called again on this path.
+            // A cached window is reactivated and shown again, as a new one is below.
             dicWindow[name].SetActive(true);
+            BaseWindow shown = dicWindow[name].GetComponent<BaseWindow>();
+            if (shown != null) shown.OnShow();
             return;
         }
         //生成新窗口

@@ -157,7 +157,7 @@ public class ScriptTests
         Assert.False(go.activeSelf);
         windows.Show("ProbeWindow");
         Assert.True(go.activeSelf);
-        Assert.Equal(1, window.shown);
+        Assert.Equal(2, window.shown);
         windows.HideAll();
         Assert.Equal(2, window.hidden);
 
