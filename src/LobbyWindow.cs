@@ -70,9 +70,7 @@ public class LobbyWindow : BaseWindow
         base.OnHide();
 
         UIEventListener.Get(moveTrigger).onDrag -= OnDrag;
-        // The click handler was added on coverBg in OnShow but is taken off moveTrigger here, so
-        // the coverBg handler stays attached.
-        UIEventListener.Get(moveTrigger).onClick -= OnClick;
+        UIEventListener.Get(coverBg).onClick -= OnClick;
         model.gameOverDelegate -= OnGameOver;
         model.scoreDelegate -= OnScoreChange;
         model.afterScoreAniDelegate -= AfterScoreChange;
