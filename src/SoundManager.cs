@@ -21,20 +21,21 @@ public class SoundAudio : Recycle
         if (selfGo == null)
         {
             selfGo = new GameObject();
-
-            if (parent == null)
-            {
-                GameObject battle = GameObject.Find("Scene");
-                parent = battle.transform;
-            }
-
-            selfGo.transform.parent = parent;
-            selfGo.transform.localPosition = Vector3.zero;
-            // It sets life to the clip length, which the Recycle base presumably counts down
-            // before it clears working.
-            selfGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
             selfGo.gameObject.AddComponent<AudioSource>();
         }
+
+        // A reused sound is put under this call's parent too.
+        if (parent == null)
+        {
+            GameObject battle = GameObject.Find("Scene");
+            parent = battle.transform;
+        }
+
+        selfGo.transform.parent = parent;
+        selfGo.transform.localPosition = Vector3.zero;
+        // It sets life to the clip length, which the Recycle base presumably counts down
+        // before it clears working.
+        selfGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
         AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(music);
         AudioSource c = selfGo.gameObject.GetComponent<AudioSource>();
