@@ -60,6 +60,7 @@ public class ScoreTemplate : MonoBehaviour
         tweenScale.from = new Vector3(1.3f, 1.3f, 1.3f);
         tweenScale.to = Vector3.one;
         tweenScale.duration = 0.3f;
+        tweenScale.ResetToBeginning();
         tweenScale.Play(true);
     }
 
