@@ -56,9 +56,8 @@ public class Circle : MonoBehaviour
         float _angle = 0;
         for (int eachPiece = 0; eachPiece <= pieces; eachPiece++)
         {
-            // Integer division truncates the step. With piece 3: 3*30/8 = 11, plus 10 gives 21
-            // degrees, so the section spans 10 to 40 degrees unevenly.
-            _angle = (float)(eachPiece * Arc / pieces + StartArc);   // 当前角度
+            // The pieces divide Arc evenly from StartArc: 3.75 degrees each with the defaults.
+            _angle = (float)eachPiece * Arc / pieces + StartArc;   // 当前角度
                                                                      //第一圈
             vertices[eachPiece * 4].x = outterRadius * Mathf.Sin(_angle * Mathf.PI / 180);
             vertices[eachPiece * 4].z = outterRadius * Mathf.Cos(_angle * Mathf.PI / 180);
