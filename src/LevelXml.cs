@@ -90,6 +90,7 @@ public class LevelXml : SingleInstance<LevelXml>, IXml
                 dicLevels[config.id] = config;
             }
         }
+        resTxt.Dispose();
     }
 
     public List<SpecialLevelConfig> LoadSpecialLevel(string xml)
@@ -116,6 +117,7 @@ public class LevelXml : SingleInstance<LevelXml>, IXml
                 svs.Add(configs);
             }
         }
+        resTxt.Dispose();
 
         return svs;
     }

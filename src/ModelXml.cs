@@ -65,5 +65,6 @@ public class ModelXml : SingleInstance<ModelXml>, IXml
                 dicModels[config.id] = config;
             }
         }
+        resTxt.Dispose();
     }
 }

@@ -75,12 +75,14 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
     }
 
-    // Reads a local file at once.
-    public class WWW
+    // Reads a local file at once; it holds no handle afterwards, so Dispose has nothing to free.
+    public class WWW : IDisposable
     {
         public string text { get; }
         public bool isDone { get { return true; } }
 
         public WWW(string url) { text = File.Exists(url) ? File.ReadAllText(url) : string.Empty; }
+
+        public void Dispose() { }
     }
 }
