@@ -134,7 +134,7 @@ public class Ball : MonoBehaviour
 	{
 		// Repeat "safe" hits are ignored for 0.4 s after any handled hit; danger, accelerate and
 		// bottom hits still pass.
-		if(gameOver || (collider.tag == "safe" && isFlying))
+		if(gameOver || (collider.tag == Define.TAG_SAFE && isFlying))
 		{
 			return;
 		}
@@ -142,15 +142,15 @@ public class Ball : MonoBehaviour
         // Invoke finds the method by name, so renaming Flying breaks the reset of isFlying.
         Invoke("Flying", 0.4f);
 		
-		if(collider.tag == "accelerate")
+		if(collider.tag == Define.TAG_ACCELERATE)
 		{
 			AccelerateCollider(collider.gameObject);
 		}
-		else if(collider.tag == ANIMATOR_BOTTOM)
+		else if(collider.tag == Define.TAG_BOTTOM)
 		{
 			BottomCollider();
 		}
-		else if(collider.tag == "danger")
+		else if(collider.tag == Define.TAG_DANGER)
 		{
 			// A danger tile is treated as safe while boosted or once breakCount reaches 3.
 			if(model.haveAccelerateBuff || (model.breakCount >= 3))
@@ -162,7 +162,7 @@ public class Ball : MonoBehaviour
 				DangerCollider();
 			}
 		}
-		else if(collider.tag == "safe")
+		else if(collider.tag == Define.TAG_SAFE)
 		{
 			SafeCollider(collider);
 		}
@@ -275,7 +275,7 @@ public class Ball : MonoBehaviour
 					if(!accelerateEffect.activeSelf)
 					{
 						accelerateEffect.SetActive(true);
-						PlayAccelerateSound("accelerate");
+						PlayAccelerateSound(Define.ACCELERATE_SOUND);
 					}
 				}
 				else
@@ -307,7 +307,7 @@ public class Ball : MonoBehaviour
 				if(!accelerateEffect.activeSelf)
 				{
 					accelerateEffect.SetActive(true);
-					PlayAccelerateSound ("accelerate");
+					PlayAccelerateSound (Define.ACCELERATE_SOUND);
 				}
 			}
 			else
@@ -416,7 +416,7 @@ public class Ball : MonoBehaviour
 		}
 		else
 		{
-			PlaySound("normalcollider");
+			PlaySound(Define.NORMAL_COLLIDER_SOUND);
 		}
 
 		
@@ -505,7 +505,7 @@ public class Ball : MonoBehaviour
 		win = false;
 		model.GameOver(false);
 		RoleAnimator(-1);
-		PlaySound("gameover");
+		PlaySound(Define.GAMEOVER_SOUND);
 	}
 
 	void BottomCollider()
@@ -527,10 +527,10 @@ public class Ball : MonoBehaviour
 
 		RoleAnimator(3);
 
-		AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(ANIMATOR_VICTORY);
+		AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(Define.VICTORY_SOUND);
 		audioSource.clip = clip;
 		audioSource.Play();
-		PlaySound(ANIMATOR_VICTORY);
+		PlaySound(Define.VICTORY_SOUND);
 	}
 
 	void AccelerateCollider(GameObject go)
@@ -540,7 +540,7 @@ public class Ball : MonoBehaviour
 		if(!accelerateEffect.activeSelf)
 		{
 			accelerateEffect.SetActive (true);
-			PlayAccelerateSound ("accelerate");
+			PlayAccelerateSound (Define.ACCELERATE_SOUND);
 		}
 
 		if(fallingEffect.activeSelf)
@@ -555,7 +555,7 @@ public class Ball : MonoBehaviour
 		currentSpeed.y = maxSpeedValue;
 		// Destroying the pickup stops it from being collected twice.
 		Destroy(go);
-		PlaySound("radish");
+		PlaySound(Define.EAT_RADISH_SOUND);
 	}
 
 	void CoverHandler()

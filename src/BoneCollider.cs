@@ -18,7 +18,7 @@ public class BoneCollider : MonoBehaviour {
 	{
 
 		// Repeat "safe" triggers within 0.3 s are dropped; everything else is forwarded.
-		if(isFlying && other.tag == "safe")
+		if(isFlying && other.tag == Define.TAG_SAFE)
 		{
 			return;
 		}

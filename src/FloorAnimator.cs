@@ -73,10 +73,10 @@ public class FloorAnimator : MonoBehaviour {
             foreach (var render in dangerRenders) {
                 render.materials[0].color = Helper.ColorToOne(255, 36, 00);
             }
-            SingleInstance<SoundManager>.Instance.Play("break");
+            SingleInstance<SoundManager>.Instance.Play(Define.ACCELERATE_BREAK_SOUND);
         }
 
-        Transform luobo = transform.Find("luobo");
+        Transform luobo = transform.Find(Define.RADISH);
         if (luobo != null) {
             Destroy(luobo.gameObject);
         }
@@ -99,17 +99,17 @@ public class FloorAnimator : MonoBehaviour {
             if (mr != null) {
                 // Tags other than "safe" and "danger" keep their material colour.
                 switch ((trans.GetChild(i)).gameObject.tag) {
-                    case "safe":
+                    case Define.TAG_SAFE:
                         safeRenders.Add(mr);
                         // colorIndex must index into the theme lists; DataModel.Init fills three
                         // themes, so the valid range is 0 to 2.
                         mr.materials[0].color = model.safeColors[colorIndex];
                         break;
-                    case "danger":
+                    case Define.TAG_DANGER:
                         dangerRenders.Add(mr);
                         mr.materials[0].color = model.dangerColors[colorIndex];
                         break;
-                    case "bottom":
+                    case Define.TAG_BOTTOM:
                         break;
                 }
             }

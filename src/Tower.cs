@@ -312,7 +312,7 @@ public class Tower : MonoBehaviour
                     int pf = random.Next(360) + 0;
                     GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi") as GameObject;
                     item.transform.parent = floor.transform;
-                    item.name = "luobo";
+                    item.name = Define.RADISH;
 
                     // Places the pickup on a circle of radius 0.95 around the floor centre, at a
                     // random angle pf given in degrees.
@@ -467,7 +467,7 @@ public class Tower : MonoBehaviour
                     int pf = random.Next(360) + 0;
                     GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi") as GameObject;
                     item.transform.parent = floor.transform;
-                    item.name = "luobo";
+                    item.name = Define.RADISH;
                     float x = 0.9f * Mathf.Cos(pf * Mathf.PI / 180.0f);
                     float z = 0.9f * Mathf.Sin(pf * Mathf.PI / 180.0f);
                     item.transform.localPosition = new Vector3(x, 0.2f, z);
