@@ -114,7 +114,7 @@ public class Ball : MonoBehaviour
 		win = false;
 		// With breakCount at 3, the first danger tile after revival counts as safe, and the first
 		// landing breaks through.
-		model.breakCount = 3;
+		model.breakCount = Define.BREAK_COUNT;
 		gameOver = false;
 		accelerateCount = 0;
 
@@ -153,7 +153,7 @@ public class Ball : MonoBehaviour
 		else if(collider.tag == Define.TAG_DANGER)
 		{
 			// A danger tile is treated as safe while boosted or once breakCount reaches 3.
-			if(model.haveAccelerateBuff || (model.breakCount >= 3))
+			if(model.haveAccelerateBuff || (model.breakCount >= Define.BREAK_COUNT))
 			{
 				SafeCollider(collider);
 			}
@@ -405,7 +405,7 @@ public class Ball : MonoBehaviour
 
 		// breakdownDelegate fires at most once per floor, keyed by the name two parents above the
 		// collider.
-		if(model.breakCount >= 3)
+		if(model.breakCount >= Define.BREAK_COUNT)
 		{
 			string floorName = collider.gameObject.transform.parent.parent.name;
 			if(model.breakFloorName != floorName)
@@ -432,7 +432,7 @@ public class Ball : MonoBehaviour
 			model.breakCount = 0;
 			// While boosted, each new floor below accelerateFloor 8 breaks; at 8 or more the buff
 			// ends.
-			if(model.accelerateFloor < 8)
+			if(model.accelerateFloor < Define.ACCELERATE_FLOOR)
 			{
 				string floorName = collider.gameObject.transform.parent.parent.name;
 				if(model.breakFloorName != floorName)

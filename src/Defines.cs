@@ -29,7 +29,7 @@ public static class Define
     public const string TAG_BOTTOM = "bottom";      //底部
     public const string TAG_ACCELERATE = "accelerate"; //加速区
     /// <summary>
-    /// Acceleration is not allowed below floor 8.
+    /// Floors that the speed buff breaks before it ends.
     /// </summary>
     public const int ACCELERATE_FLOOR = 8;          //加速不能低于第8层
 
@@ -38,7 +38,7 @@ public static class Define
     public const float BALL_BORN_Z = -27.85f;
 
     /// <summary>
-    /// Each value is a sound resource name.
+    /// Floors passed in a row after which a landing breaks the floor and a danger piece counts as safe.
     /// </summary>
     public const int BREAK_COUNT = 3;
 

@@ -143,12 +143,12 @@ public class Tower : MonoBehaviour
                                 model.accelerateFloor++;
                                 // The buff lasts 8 broken floors; afterwards the streak multiplier
                                 // starts again from 1 and breakCount restarts at 3.
-                                if (model.accelerateFloor == 8)//8
+                                if (model.accelerateFloor == Define.ACCELERATE_FLOOR)
                                 {
                                     model.accelerateNotCollider = 1;
                                     model.accelerateFloor = 0;
                                     model.haveAccelerateBuff = false;
-                                    model.breakCount = 3;
+                                    model.breakCount = Define.BREAK_COUNT;
                                 }
                             }
 
@@ -193,12 +193,12 @@ public class Tower : MonoBehaviour
                     {
                         model.floorScore = model.currentLevel * (model.accelerateNotCollider);
                         model.accelerateFloor++;
-                        if (model.accelerateFloor == 8)//8
+                        if (model.accelerateFloor == Define.ACCELERATE_FLOOR)
                         {
                             model.accelerateNotCollider = 1;
                             model.accelerateFloor = 0;
                             model.haveAccelerateBuff = false;
-                            model.breakCount = 3;
+                            model.breakCount = Define.BREAK_COUNT;
                         }
                     }
                     model.sumScore += model.floorScore;
