@@ -100,8 +100,8 @@ public class Ball : MonoBehaviour
 		// Falling resumes from -0.08 per fixed step once landing is cleared.
 		currentSpeed = new Vector3 (0, InitSpeedValue, 0);
 
-		// y 7.46 is below BALL_Y_BOUNDS, so the first moving step lifts the ball to 7.74.
-		trans.localPosition = new Vector3 (BALL_X_BOUNDS, 7.46f, -27.85f);
+		// BALL_BORN_Y 7.46 is below BALL_Y_BOUNDS, so the first moving step lifts the ball to 7.74.
+		trans.localPosition = new Vector3 (Define.BALL_BORN_X, Define.BALL_BORN_Y, Define.BALL_BORN_Z);
 	}
 
 	void OnStartGame(string levelId)
@@ -123,7 +123,7 @@ public class Ball : MonoBehaviour
 
 		currentSpeed = new Vector3(0, -0.1f, 0);
 
-		trans.localPosition = new Vector3 (BALL_X_BOUNDS, maxAnimatorSpeed, -27.85f);
+		trans.localPosition = new Vector3 (BALL_X_BOUNDS, 10f, Define.BALL_BORN_Z);
 
 		RoleAnimator(1);
 
