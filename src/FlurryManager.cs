@@ -44,9 +44,9 @@ public class FlurryManager : SingleInstance<FlurryManager> {
         desc.Add("uuid", SingleInstance<AdManager>.Instance.GetUUID());
         desc.Add("action", action.ToString());
         desc.Add("appId", "your_app_id");
-        desc.Add("appVer", "0.1.5");
+        desc.Add("appVer", Define.VERSION);
         desc.Add("level", SingleInstance<DataModel>.Instance.currentLevel.ToString());
-        desc.Add("platform", "android");
+        desc.Add("platform", Define.ANDRIOD);
         desc.Add("playerId", SingleInstance<AdManager>.Instance.GetUUID());
 
         Flurry.EventRecordStatus status = Flurry.LogEvent(tag, desc, true);
