@@ -494,9 +494,7 @@ public class Ball : MonoBehaviour
 		currentSpeed.y = 0;
 
 		diedEffect.transform.localPosition = transform.localPosition;
-		ParticleSystem effect = diedEffect.GetComponent<ParticleSystem>();
-
-		ParticleSystem.MainModule main = effect.main;
+		ParticleSystem.MainModule main = diedEffect.main;
 		main.startColor = model.dangerColors[model.colorIndex];
 
 		diedEffect.Play();
@@ -514,9 +512,7 @@ public class Ball : MonoBehaviour
 		currentSpeed.y = 0;
 
 		diedEffect.transform.localPosition = transform.localPosition;
-		ParticleSystem effect = diedEffect.GetComponent<ParticleSystem>();
-
-		ParticleSystem.MainModule main = effect.main;
+		ParticleSystem.MainModule main = diedEffect.main;
 		main.startColor = Color.white;
 
 		diedEffect.Play();

@@ -95,10 +95,10 @@ public class FloorAnimator : MonoBehaviour {
         if (trans.childCount == 0) return;
         MeshRenderer mr = trans.GetComponent<MeshRenderer>();
         for (int i = 0; i < trans.childCount; i++) {
-            mr = (trans.GetChild(i)).gameObject.GetComponent<MeshRenderer>();
+            mr = trans.GetChild(i).GetComponent<MeshRenderer>();
             if (mr != null) {
                 // Tags other than "safe" and "danger" keep their material colour.
-                switch ((trans.GetChild(i)).gameObject.tag) {
+                switch (trans.GetChild(i).tag) {
                     case Define.TAG_SAFE:
                         safeRenders.Add(mr);
                         // colorIndex must index into the theme lists; DataModel.Init fills three
@@ -113,7 +113,7 @@ public class FloorAnimator : MonoBehaviour {
                         break;
                 }
             }
-            FindAllMeshRender(trans.GetChild(i).transform);
+            FindAllMeshRender(trans.GetChild(i));
         }
     }
 

@@ -9,18 +9,14 @@ public class Helper
     {
         // Paths are built by plain concatenation, so subUrl must begin with a slash, e.g.
         // "/Data/Level.xml".
-        string result = String.Empty;
         //统一为Application.streamingAssetsPath + subUrl，去除平台差异化
-	    result = Application.streamingAssetsPath+subUrl;
-        return result;
+	    return Application.streamingAssetsPath+subUrl;
     }
 
     public static string GetStreamAssetsByPlatform()
     {
-        string result = String.Empty;
         //统一为Application.streamingAssetsPath，去除平台差异化
-        result = Application.streamingAssetsPath;
-        return result;
+        return Application.streamingAssetsPath;
     }
 
 

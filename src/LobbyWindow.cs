@@ -158,7 +158,7 @@ public class LobbyWindow : BaseWindow
 
         if (temp == null)
         {
-            temp = NGUITools.AddChild(gameObject, scoreTemplate) as GameObject;
+            temp = NGUITools.AddChild(gameObject, scoreTemplate);
         }
 
         temp.SetActive(true);
@@ -168,7 +168,7 @@ public class LobbyWindow : BaseWindow
         score.Play(model.floorScore);
         curentScore.text = model.sumScore.ToString();
         // Progress is the fraction of floors broken; for example, 12 of 30 floors gives 0.4.
-        progress.fillAmount = (float)model.falledFloor / (float)(model.levelFloor);
+        progress.fillAmount = (float)model.falledFloor / model.levelFloor;
 
         scores.Add(temp);
     }
@@ -226,7 +226,7 @@ public class LobbyWindow : BaseWindow
         completedGo.SetActive(true);
         
         bestValue.text = "最佳:" + model.bestScore.ToString();
-        completedValue.text = "已完成:" + ((float)model.falledFloor / (float)model.levelFloor * 100).ToString("f0") + "%";
+        completedValue.text = "已完成:" + ((float)model.falledFloor / model.levelFloor * 100).ToString("f0") + "%";
 
     }      
     #endregion

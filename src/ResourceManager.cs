@@ -24,8 +24,7 @@ public class ResourceManager : SingleInstance<ResourceManager>
 		GameObject loadObj = LoadObj(res);
 		if(loadObj != null)
 		{
-			GameObject obj = GameObject.Instantiate(loadObj);
-			return obj;
+			return GameObject.Instantiate(loadObj);
 		}
 		return null;
 	}

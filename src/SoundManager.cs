@@ -21,7 +21,7 @@ public class SoundAudio : Recycle
         if (selfGo == null)
         {
             selfGo = new GameObject();
-            selfGo.gameObject.AddComponent<AudioSource>();
+            selfGo.AddComponent<AudioSource>();
         }
 
         // A reused sound is put under this call's parent too.
@@ -38,7 +38,7 @@ public class SoundAudio : Recycle
         selfGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
         AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(music);
-        AudioSource c = selfGo.gameObject.GetComponent<AudioSource>();
+        AudioSource c = selfGo.GetComponent<AudioSource>();
         c.clip = clip;
         // A null clip from LoadSound would throw here.
         life = clip.length;

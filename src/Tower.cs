@@ -73,9 +73,9 @@ public class Tower : MonoBehaviour
     public void Reset()
     {
         start = false;
-        trans.transform.localPosition = new Vector3(TOWER_X_BOUND, TOWER_Y_BOUND, TOWER_Z_BOUND);
-        trans.transform.localEulerAngles = Vector3.zero;
-        trans.transform.localScale = Vector3.one;
+        trans.localPosition = new Vector3(TOWER_X_BOUND, TOWER_Y_BOUND, TOWER_Z_BOUND);
+        trans.localEulerAngles = Vector3.zero;
+        trans.localScale = Vector3.one;
     }
 
     void OnStartGame(string levelId)
@@ -289,7 +289,7 @@ public class Tower : MonoBehaviour
             string modelId = i > 1 ? models[i - 2] : "101";
             model.floorNames.Add(modelId);
 
-            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(modelId) as GameObject;
+            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(modelId);
             floor.SetActive(true);
             floor.name = (++model.floorIndex).ToString();
             floor.transform.parent = go.transform;
@@ -309,8 +309,8 @@ public class Tower : MonoBehaviour
                     //增加萝卜道具
                     carropNums++;
 
-                    int pf = random.Next(360) + 0;
-                    GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi") as GameObject;
+                    int pf = random.Next(360);
+                    GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi");
                     item.transform.parent = floor.transform;
                     item.name = Define.RADISH;
 
@@ -329,7 +329,6 @@ public class Tower : MonoBehaviour
             // roof's placement.
             if (model.ruler.Count == 0)
             {
-                float pos = go.transform.position.y;
                 model.ruler.AddFirst(-2.76f);
             }
             else
@@ -353,7 +352,7 @@ public class Tower : MonoBehaviour
         GameObject bottomColumn = NGUITools.AddChild(columns.gameObject, bottom);
         bottomColumn.SetActive(true);
         bottomColumn.transform.localPosition = new Vector3(0, -((floors + 2) * COLUMN_HEIGHT), 0);
-        bottomColumn.transform.localEulerAngles = new Vector3(0, 0, 0);
+        bottomColumn.transform.localEulerAngles = Vector3.zero;
         MeshRenderer mr = bottomColumn.transform.Find("N_fan_shaped_360/N_fan_shaped_90").GetComponent<MeshRenderer>();
         mr.materials[0].color = model.safeColors[index];
         mr = bottomColumn.transform.Find("N_fan_shaped_360/N_fan_shaped_90_1").GetComponent<MeshRenderer>();
@@ -446,7 +445,7 @@ public class Tower : MonoBehaviour
 
             model.floorNames.Add(count);
 
-            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(count) as GameObject;
+            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(count);
             floor.SetActive(true);
             floor.name = (++model.floorIndex).ToString();
             floor.transform.parent = go.transform;
@@ -464,8 +463,8 @@ public class Tower : MonoBehaviour
                 {
                     carropNums++;
 
-                    int pf = random.Next(360) + 0;
-                    GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi") as GameObject;
+                    int pf = random.Next(360);
+                    GameObject item = SingleInstance<ResourceManager>.Instance.InstanceObj("jiasubaoshi");
                     item.transform.parent = floor.transform;
                     item.name = Define.RADISH;
                     float x = 0.9f * Mathf.Cos(pf * Mathf.PI / 180.0f);
@@ -479,7 +478,6 @@ public class Tower : MonoBehaviour
             floorAni.Add(fa);
             if (model.ruler.Count == 0)
             {
-                float pos = go.transform.position.y;
                 model.ruler.AddFirst(-2.76f);
             }
             else
@@ -503,7 +501,7 @@ public class Tower : MonoBehaviour
         GameObject bottomColumn = NGUITools.AddChild(columns.gameObject, bottom);
         bottomColumn.SetActive(true);
         bottomColumn.transform.localPosition = new Vector3(0, -((floors + 2) * COLUMN_HEIGHT), 0);
-        bottomColumn.transform.localEulerAngles = new Vector3(0, 0, 0);
+        bottomColumn.transform.localEulerAngles = Vector3.zero;
         MeshRenderer mr = bottomColumn.transform.Find("N_fan_shaped_360/N_fan_shaped_90").GetComponent<MeshRenderer>();
         mr.materials[0].color = model.safeColors[index];
         mr = bottomColumn.transform.Find("N_fan_shaped_360/N_fan_shaped_90_1").GetComponent<MeshRenderer>();
