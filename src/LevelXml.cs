@@ -96,7 +96,7 @@ public class LevelXml : SingleInstance<LevelXml>, IXml
     public List<SpecialLevelConfig> LoadSpecialLevel(string xml)
     {
 
-        List<SpecialLevelConfig> svs = new List<SpecialLevelConfig>();
+        List<SpecialLevelConfig> specialLevels = new List<SpecialLevelConfig>();
         string subUrl = Helper.GetStreamAssetsByPlatform(xml);
         if (string.IsNullOrEmpty(subUrl))
         {
@@ -108,17 +108,17 @@ public class LevelXml : SingleInstance<LevelXml>, IXml
         if (!string.IsNullOrEmpty(resTxt.text))
         {
             XDocument xDoc = XDocument.Parse(resTxt.text);
-            var levelsDoc = xDoc.Elements("configs");
-            var levelDoc = levelsDoc.Elements("config");
-            foreach (var em in levelDoc)
+            var configsDoc = xDoc.Elements("configs");
+            var configDoc = configsDoc.Elements("config");
+            foreach (var em in configDoc)
             {
-                SpecialLevelConfig configs = new SpecialLevelConfig();
-                configs.Load(em);
-                svs.Add(configs);
+                SpecialLevelConfig config = new SpecialLevelConfig();
+                config.Load(em);
+                specialLevels.Add(config);
             }
         }
         resTxt.Dispose();
 
-        return svs;
+        return specialLevels;
     }
 }

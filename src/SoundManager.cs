@@ -27,8 +27,8 @@ public class SoundAudio : Recycle
         // A reused sound is put under this call's parent too.
         if (parent == null)
         {
-            GameObject battle = GameObject.Find("Scene");
-            parent = battle.transform;
+            GameObject scene = GameObject.Find("Scene");
+            parent = scene.transform;
         }
 
         selfGo.transform.parent = parent;
@@ -38,11 +38,11 @@ public class SoundAudio : Recycle
         selfGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
         AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(music);
-        AudioSource c = selfGo.GetComponent<AudioSource>();
-        c.clip = clip;
+        AudioSource source = selfGo.GetComponent<AudioSource>();
+        source.clip = clip;
         // A null clip from LoadSound would throw here.
         life = clip.length;
-        c.Play();
+        source.Play();
 
         working = true;
     }

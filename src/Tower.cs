@@ -426,26 +426,26 @@ public class Tower : MonoBehaviour
             if (i < 2)
                 continue;
 
-            string count = modelConfig.modelList[random.Next(modelConfig.count)];
+            string modelId = modelConfig.modelList[random.Next(modelConfig.count)];
             if (i == 2)
             {
-                count = "101";
+                modelId = "101";
             }
             else
             {
                 // Redraws the model until it differs from the one above it; this never ends if the
                 // list holds only one distinct id.
-                while (count.Equals(id))
+                while (modelId.Equals(id))
                 {
-                    count = modelConfig.modelList[random.Next(modelConfig.count)];
+                    modelId = modelConfig.modelList[random.Next(modelConfig.count)];
                 }
             }
 
-            id = count;
+            id = modelId;
 
-            model.floorNames.Add(count);
+            model.floorNames.Add(modelId);
 
-            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(count);
+            GameObject floor = SingleInstance<ResourceManager>.Instance.InstanceObj(modelId);
             floor.SetActive(true);
             floor.name = (++model.floorIndex).ToString();
             floor.transform.parent = go.transform;
