@@ -33,14 +33,12 @@ public class SoundAudio : Recycle
 
         selfGo.transform.parent = parent;
         selfGo.transform.localPosition = Vector3.zero;
-        // It sets life to the clip length, which the Recycle base presumably counts down
-        // before it clears working.
         selfGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
         AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(music);
         AudioSource source = selfGo.GetComponent<AudioSource>();
         source.clip = clip;
-        // A null clip from LoadSound would throw here.
+        // A null clip from LoadSound would throw here. Recycle counts life down, then clears working.
         life = clip.length;
         source.Play();
 
